@@ -411,8 +411,7 @@ namespace BitmapToChars
             int[] cols = new int[16];
             for (int i = 0; i < 64; i++)
             {
-                // A -1 from an unmatched pixel passes this test and indexes outside cols.
-                if (data[i] < 16)
+                if (data[i] >= 0 && data[i] < 16)
                 {
                     cols[data[i]] = 1;
                 }
