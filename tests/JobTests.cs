@@ -42,7 +42,7 @@ namespace BitmapToChars.Tests
             return (T)form.Controls[name];
         }
 
-        string File(string name)
+        string Temp(string name)
         {
             return Path.Combine(dir, name);
         }
@@ -53,7 +53,7 @@ namespace BitmapToChars.Tests
         /// </summary>
         string Example()
         {
-            string path = File("example.bmp");
+            string path = Temp("example.bmp");
             Window.WriteBmp(path, 24, 16, 16, (x, y) =>
             {
                 int i = x % 8, j = y % 8;
@@ -115,13 +115,13 @@ namespace BitmapToChars.Tests
             Assert.True(Find<Button>("reload").Enabled && Find<Button>("saveAll").Enabled && Find<Button>("saveCharPad").Enabled);
 
             // 17×16 tiles, each its own: more than one map byte can number.
-            string many = File("many.bmp");
+            string many = Temp("many.bmp");
             Window.WriteBmp(many, 17 * 8, 16 * 8, 16, (x, y) => y % 8 < 2 ? (x / 8 * 16 + y / 8) >> (x % 8 + y % 8 * 8) & 1 : 0);
             Window.Click(form, "button1_Click", many);
             Assert.Equal("Total Chars = 272", Find<Label>("charsOut").Text);
             Assert.False(Find<Button>("saveAll").Enabled || Find<Button>("saveCharPad").Enabled);
 
-            string rgb = File("rgb.bmp");
+            string rgb = Temp("rgb.bmp");
             using (Bitmap image = new Bitmap(8, 8, PixelFormat.Format24bppRgb))
                 image.Save(rgb, ImageFormat.Bmp);
             Assert.Equal("Image must be palleted", Window.Click(form, "button1_Click", rgb));
@@ -142,44 +142,44 @@ namespace BitmapToChars.Tests
         public void SaveCharsetTilesMapWritesFourFiles()
         {
             LoadWithColours(Example());
-            Window.Click(form, "saveAll_Click", File("out.bin"));
+            Window.Click(form, "saveAll_Click", Temp("out.bin"));
 
-            Assert.Equal(exampleChars, System.IO.File.ReadAllBytes(File("out.chr")));
-            Assert.Equal(exampleColours, System.IO.File.ReadAllBytes(File("out.atr")));
-            Assert.Equal(new byte[] { 0, 1, 2, 3 }, System.IO.File.ReadAllBytes(File("out.til")));
-            Assert.Equal(new byte[] { 3, 0, 2, 0 }.Concat(exampleMap), System.IO.File.ReadAllBytes(File("out.map")));
+            Assert.Equal(exampleChars, File.ReadAllBytes(Temp("out.chr")));
+            Assert.Equal(exampleColours, File.ReadAllBytes(Temp("out.atr")));
+            Assert.Equal(new byte[] { 0, 1, 2, 3 }, File.ReadAllBytes(Temp("out.til")));
+            Assert.Equal(new byte[] { 3, 0, 2, 0 }.Concat(exampleMap), File.ReadAllBytes(Temp("out.map")));
         }
 
         [Fact]
         public void SaveAsCtmWritesOneFile()
         {
             LoadWithColours(Example());
-            Window.Click(form, "saveCharPad_Click", File("out.ctm"));
+            Window.Click(form, "saveCharPad_Click", Temp("out.ctm"));
 
             byte[] header = { (byte)'C', (byte)'T', (byte)'M', 4, 0, 2, 3, 0, 1, 1, 3, 0, 3, 1, 1, 3, 0, 2, 0, 0, 0, 0, 0, 0 };
             byte[] tiles = { 0, 0, 1, 0, 2, 0, 3, 0 };
             byte[] expected = header.Concat(exampleChars).Concat(exampleColours).Concat(tiles)
                 .Concat(exampleColours).Concat(exampleColours).Concat(exampleMap).ToArray();
-            Assert.Equal(expected, System.IO.File.ReadAllBytes(File("out.ctm")));
+            Assert.Equal(expected, File.ReadAllBytes(Temp("out.ctm")));
         }
 
         [Fact]
         public void BothSavesNeedTheColoursAndListEveryFailingTile()
         {
             // Tiles: three colours in single pixels, an index past 15, the first tile again.
-            string path = File("bad.bmp");
+            string path = Temp("bad.bmp");
             Window.WriteBmp(path, 24, 8, 17, (x, y) => x / 8 == 1 ? (x == 8 ? 16 : 0) : x % 8 % 3);
             foreach (string handler in new[] { "saveAll_Click", "saveCharPad_Click" })
             {
                 Window.Click(form, "button1_Click", path);
-                Assert.Equal("Background colour must be set", Window.Click(form, handler, File("out")));
+                Assert.Equal("Background colour must be set", Window.Click(form, handler, Temp("out")));
                 Find<ComboBox>("backgroundCombo").SelectedIndex = 0;
-                Assert.Equal("Multi 1 colour must be set", Window.Click(form, handler, File("out")));
+                Assert.Equal("Multi 1 colour must be set", Window.Click(form, handler, Temp("out")));
                 Find<ComboBox>("multi1Combo").SelectedIndex = 2;
-                Assert.Equal("Multi 2 colour must be set", Window.Click(form, handler, File("out")));
+                Assert.Equal("Multi 2 colour must be set", Window.Click(form, handler, Temp("out")));
                 Find<ComboBox>("multi2Combo").SelectedIndex = 3;
 
-                Window.Click(form, handler, File("out"));
+                Window.Click(form, handler, Temp("out"));
                 string single = "Char has more than 2 colours but has a single width pixel" + Environment.NewLine;
                 Assert.Equal("Char at pos (0,0) pixles (0,0) " + single + "Char at pos (2,0) pixles (16,0) " + single
                     + "Char at pos (1,0) pixles (8,0) More than four colours found" + Environment.NewLine, Find<TextBox>("errorBox").Text);
