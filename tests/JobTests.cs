@@ -48,7 +48,7 @@ namespace BitmapToChars.Tests
         }
 
         /// <summary>
-        /// A 24×16 picture in C64 palette order: blank, X, multicolour tile; then X, blank, red and
+        /// A 24×16 picture, its indices in C64 colour order: blank, X, multicolour tile; then X, blank, red and
         /// black pairs.
         /// </summary>
         string Example()

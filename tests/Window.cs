@@ -7,8 +7,9 @@ using System.Windows.Forms;
 namespace BitmapToChars.Tests
 {
     /// <summary>
-    /// Drives Form1 as a user would: its private handlers are called, and the modal dialog one
-    /// opens is answered (a file dialog with fileName, a message box read and closed) by a timer that runs in the dialog's own message loop.
+    /// Drives Form1 as a user would: its private handlers are called, and each modal dialog one
+    /// opens is answered by a timer in the dialog's own message loop: a file dialog gets fileName,
+    /// a message box is read and closed.
     /// </summary>
     public static class Window
     {
