@@ -62,6 +62,7 @@ namespace BitmapToChars
 
             if (m_pallets.Length == 0)
             {
+                input.Dispose();
                 MessageBox.Show("Image must be palleted");
                 return;
             }
@@ -171,7 +172,7 @@ namespace BitmapToChars
                 byte charCol = 0;
                 // This sets each tile's state, which convertToCharData reads next, so it must run
                 // first.
-                var type = m_allTheChars[i].getSetCharType(multi1,multi2);
+                var type = m_allTheChars[i].getSetCharType(back,multi1,multi2);
                 bool doavError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
@@ -251,7 +252,7 @@ namespace BitmapToChars
             for (int i = 0; i < totalChars; i++)
             {
                 byte charCol = 0;
-                var type = m_allTheChars[i].getSetCharType(multi1, multi2);
+                var type = m_allTheChars[i].getSetCharType(back, multi1, multi2);
                 bool doavError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
@@ -406,7 +407,7 @@ namespace BitmapToChars
         /// Counts the distinct palette indices in the tile and decides its mode; any index of 16 or
         /// more, or -1 from an unmatched colour, is a failure.
         /// </summary>
-        public eCharStates getSetCharType(int multi1, int multi2)
+        public eCharStates getSetCharType(int back, int multi1, int multi2)
         {
             int[] cols = new int[16];
             for (int i = 0; i < 64; i++)
@@ -424,8 +425,8 @@ namespace BitmapToChars
             int numOfCols = 0;
             for (int i = 0; i < 16; i++)
                 numOfCols += cols[i];
-            // Two colours or fewer fit a plain tile, but it is made multicolour when all pixels
-            // come in pairs and a shared multi colour is used.
+            // Two colours or fewer fit a plain tile when one is the background, but it is made
+            // multicolour when all pixels come in pairs and a shared multi colour is used.
             if (numOfCols <= 2) //max 2 colours
             {
                 //return Mono or multi, depending on whether we have the clours for it
@@ -438,15 +439,32 @@ namespace BitmapToChars
                         return eCharStates.Multi;
                     }
                 }
-                state = eCharStates.Mono;
-                return eCharStates.Mono;
+                if (numOfCols == 1 || cols[back] == 1)
+                {
+                    state = eCharStates.Mono;
+                    return eCharStates.Mono;
+                }
             }
 
-            // More than two colours needs multicolour mode, which only allows double-width pixels.
+            // More than two colours, or two without the background, needs multicolour mode, which
+            // only allows double-width pixels.
             if (doesOnlyHave2WidePixel() == false)
             {
                 state = eCharStates.MultiButSinglePixel;
                 return eCharStates.MultiButSinglePixel;
+            }
+            // Besides the background and both multi colours, a multicolour tile has one colour of
+            // its own.
+            int numOfOwnCols = 0;
+            for (int i = 0; i < 16; i++)
+            {
+                if (i != back && i != multi1 && i != multi2)
+                    numOfOwnCols += cols[i];
+            }
+            if (numOfOwnCols > 1)
+            {
+                state = eCharStates.TooMayColours;
+                return eCharStates.TooMayColours;
             }
             state = eCharStates.Multi;
             return eCharStates.Multi;
@@ -492,8 +510,6 @@ namespace BitmapToChars
                             else
                             {
                                 value |= 3;
-                                // Only the last non-shared colour is kept, so a tile using two of
-                                // them would lose one.
                                 charCol = (byte)(8 + col);
                             }
                         }

@@ -166,9 +166,11 @@ namespace BitmapToChars.Tests
         [Fact]
         public void BothSavesNeedTheColoursAndListEveryFailingTile()
         {
-            // Tiles: three colours in single pixels, an index past 15, the first tile again.
+            // Tiles: three colours in single pixels, an index past 15, the first tile again, pairs with two
+            // colours besides the shared ones, and single pixels of two colours neither of them the background.
             string path = Temp("bad.bmp");
-            Window.WriteBmp(path, 24, 8, 17, (x, y) => x / 8 == 1 ? (x == 8 ? 16 : 0) : x % 8 % 3);
+            Window.WriteBmp(path, 40, 8, 17, (x, y) => x / 8 == 1 ? (x == 8 ? 16 : 0)
+                : x / 8 == 3 ? new[] { 0, 2, 5, 6 }[x % 8 / 2] : x / 8 == 4 ? 1 + x % 2 * 4 : x % 8 % 3);
             foreach (string handler in new[] { "saveAll_Click", "saveCharPad_Click" })
             {
                 Window.Click(form, "button1_Click", path);
@@ -182,7 +184,9 @@ namespace BitmapToChars.Tests
                 Window.Click(form, handler, Temp("out"));
                 string single = "Char has more than 2 colours but has a single width pixel" + Environment.NewLine;
                 Assert.Equal("Char at pos (0,0) pixles (0,0) " + single + "Char at pos (2,0) pixles (16,0) " + single
-                    + "Char at pos (1,0) pixles (8,0) More than four colours found" + Environment.NewLine, Find<TextBox>("errorBox").Text);
+                    + "Char at pos (1,0) pixles (8,0) More than four colours found" + Environment.NewLine
+                    + "Char at pos (3,0) pixles (24,0) More than four colours found" + Environment.NewLine
+                    + "Char at pos (4,0) pixles (32,0) " + single, Find<TextBox>("errorBox").Text);
                 Assert.Equal(new[] { path }, Directory.GetFiles(dir));
                 foreach (string combo in new[] { "backgroundCombo", "multi1Combo", "multi2Combo" })
                     Find<ComboBox>(combo).SelectedIndex = -1;

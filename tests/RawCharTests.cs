@@ -15,9 +15,9 @@ namespace BitmapToChars.Tests
         [Fact]
         public void TwoColourPairsStayMonoWithoutASharedColourAndAnUnmatchedPixelFails()
         {
-            Assert.Equal(RawChar.eCharStates.Mono, Tile(new[] { 1, 1, 0, 0, 1, 1, 0, 0 }).getSetCharType(2, 3));
+            Assert.Equal(RawChar.eCharStates.Mono, Tile(new[] { 1, 1, 0, 0, 1, 1, 0, 0 }).getSetCharType(0, 2, 3));
             RawChar unmatched = Tile(new[] { -1, -1, 0, 0, 0, 0, 0, 0 });
-            Assert.Equal(RawChar.eCharStates.TooMayColours, unmatched.getSetCharType(2, 3));
+            Assert.Equal(RawChar.eCharStates.TooMayColours, unmatched.getSetCharType(0, 2, 3));
             Assert.Equal(RawChar.eCharStates.TooMayColours, unmatched.state);
         }
     }
