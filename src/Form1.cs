@@ -172,7 +172,7 @@ namespace BitmapToChars
                 byte charCol = 0;
                 // This sets each tile's state, which convertToCharData reads next, so it must run
                 // first.
-                var type = m_allTheChars[i].getSetCharType(back,multi1,multi2);
+                m_allTheChars[i].getSetCharType(back,multi1,multi2);
                 bool doavError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
@@ -252,7 +252,7 @@ namespace BitmapToChars
             for (int i = 0; i < totalChars; i++)
             {
                 byte charCol = 0;
-                var type = m_allTheChars[i].getSetCharType(back, multi1, multi2);
+                m_allTheChars[i].getSetCharType(back, multi1, multi2);
                 bool doavError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
