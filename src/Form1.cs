@@ -318,7 +318,7 @@ namespace BitmapToChars
             // The same count-minus-one value appears again here.
             bytesOut[12] = (byte)(totalChars - 1);
             bytesOut[13] = 1;
-            bytesOut[14] = (byte)1;
+            bytesOut[14] = 1;
 
             // Width and height are 16-bit little-endian, as in the map header.
             bytesOut[15] = (byte)(charsWidth&0xff);
