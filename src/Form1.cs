@@ -173,19 +173,19 @@ namespace BitmapToChars
                 // This sets each tile's state, which convertToCharData reads next, so it must run
                 // first.
                 m_allTheChars[i].getSetCharType(back,multi1,multi2);
-                bool doavError = false;
+                bool charHasError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
                 {
-                    doavError = true;
+                    charHasError = true;
                     errorType = "Char has more than 2 colours but has a single width pixel";
                 }
                 else if (m_allTheChars[i].state == RawChar.eCharStates.TooMayColours)
                 {
-                    doavError = true;
+                    charHasError = true;
                     errorType = "More than four colours found";
                 }
-                if( doavError == true)
+                if( charHasError == true)
                 {
                     hasError = true;
                     // Every map cell using the failing tile is listed, so one bad tile can produce
@@ -253,19 +253,19 @@ namespace BitmapToChars
             {
                 byte charCol = 0;
                 m_allTheChars[i].getSetCharType(back, multi1, multi2);
-                bool doavError = false;
+                bool charHasError = false;
                 string errorType = "";
                 if (m_allTheChars[i].state == RawChar.eCharStates.MultiButSinglePixel)
                 {
-                    doavError = true;
+                    charHasError = true;
                     errorType = "Char has more than 2 colours but has a single width pixel";
                 }
                 else if (m_allTheChars[i].state == RawChar.eCharStates.TooMayColours)
                 {
-                    doavError = true;
+                    charHasError = true;
                     errorType = "More than four colours found";
                 }
-                if (doavError == true)
+                if (charHasError == true)
                 {
                     hasError = true;
                     for (int x = 0; x < charsWidth; x++)
